@@ -1,0 +1,76 @@
+using System.Net;
+using System.Diagnostics;
+using System;
+using AlviNia.Net;
+
+namespace AlviNia.Diagnostic
+{
+    public class NetworkTraceListener : TraceListener
+    {
+        NetworkAdapter adapter;
+        Connection openConnection;
+
+        public NetworkTraceListener(IPAddress farIpAddress, Int32 farPortNumber)
+        {
+            try
+            {
+                // The first address that DNS returns for localhost becomes the local end; an empty
+                // result throws here and surfaces as a connection error.
+                adapter = new NetworkAdapter(Dns.GetHostAddresses("localhost")[0]);
+                IPEndPoint endpoint = new IPEndPoint(farIpAddress, farPortNumber);
+                openConnection = adapter.Connect(endpoint);
+            }
+            catch (Exception error)
+            {
+                // Every failure, including a bad port or DNS error, is wrapped so callers see one
+                // exception type with the cause kept as inner.
+                throw new NetworkTraceListenerException(
+                    NetworkTraceListenerExceptions.ConnectionError, error);
+            }
+        }
+
+        public NetworkTraceListener(IPAddress farIpAddress)
+        {
+            try
+            {
+                adapter = new NetworkAdapter(Dns.GetHostAddresses("localhost")[0]);
+                // When no port is given, the listener connects to 45678.
+                IPEndPoint endpoint = new IPEndPoint(farIpAddress, 45678);
+                openConnection = adapter.Connect(endpoint);
+            }
+            catch (Exception error)
+            {
+                throw new NetworkTraceListenerException(
+                    NetworkTraceListenerExceptions.ConnectionError, error);
+            }
+        }
+
+        public override void Write(String message)
+        {
+            // Messages arriving while the connection is unusable are silently dropped, not queued.
+            if (openConnection.IsUsable)
+            {
+                Package package = new Package();
+                package.Payload = message;
+                adapter.SendPackage(package, openConnection, false);
+            }
+        }
+
+        public override void WriteLine(String message)
+        {
+            if (openConnection.IsUsable)
+            {
+                Package package = new Package();
+                package.Payload = message;
+                // The payload is sent as is, with no line terminator appended, so the remote side
+                // sees the same bytes as Write sends.
+                adapter.SendPackage(package, openConnection, false);
+            }
+        }
+
+        public override void Close()
+        {
+            openConnection.Close();
+        }
+    }
+}
