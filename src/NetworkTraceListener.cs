@@ -61,9 +61,7 @@ namespace AlviNia.Diagnostic
             if (openConnection.IsUsable)
             {
                 Package package = new Package();
-                package.Payload = message;
-                // The payload is sent as is, with no line terminator appended, so the remote side
-                // sees the same bytes as Write sends.
+                package.Payload = message + Environment.NewLine;
                 adapter.SendPackage(package, openConnection, false);
             }
         }
