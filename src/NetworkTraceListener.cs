@@ -1,4 +1,5 @@
 using System.Net;
+using System.Net.Sockets;
 using System.Diagnostics;
 using System;
 using AlviNia.Net;
@@ -14,9 +15,9 @@ namespace AlviNia.Diagnostic
         {
             try
             {
-                // The first address that DNS returns for localhost becomes the local end; an empty
-                // result throws here and surfaces as a connection error.
-                adapter = new NetworkAdapter(Dns.GetHostAddresses("localhost")[0]);
+                // The local end takes any address of the far end's family, so remote far ends are reached.
+                adapter = new NetworkAdapter(farIpAddress.AddressFamily == AddressFamily.InterNetworkV6
+                    ? IPAddress.IPv6Any : IPAddress.Any);
                 IPEndPoint endpoint = new IPEndPoint(farIpAddress, farPortNumber);
                 openConnection = adapter.Connect(endpoint);
             }
@@ -33,7 +34,8 @@ namespace AlviNia.Diagnostic
         {
             try
             {
-                adapter = new NetworkAdapter(Dns.GetHostAddresses("localhost")[0]);
+                adapter = new NetworkAdapter(farIpAddress.AddressFamily == AddressFamily.InterNetworkV6
+                    ? IPAddress.IPv6Any : IPAddress.Any);
                 // When no port is given, the listener connects to 45678.
                 IPEndPoint endpoint = new IPEndPoint(farIpAddress, 45678);
                 openConnection = adapter.Connect(endpoint);
@@ -69,6 +71,11 @@ namespace AlviNia.Diagnostic
         public override void Close()
         {
             openConnection.Close();
+        }
+
+        protected override void Dispose(Boolean disposing)
+        {
+            Close();
         }
     }
 }

@@ -29,6 +29,11 @@ namespace AlviNia.Diagnostic.Tests
             Assert.Equal("b" + Environment.NewLine, reader.ReadString());
             Assert.Equal(-1, client.GetStream().ReadByte());
             far.Stop();
+            far = new TcpListener(IPAddress.IPv6Loopback, 0);
+            far.Start();
+            new NetworkTraceListener(IPAddress.IPv6Loopback, ((IPEndPoint)far.LocalEndpoint).Port).Close();
+            Assert.True(far.Pending());
+            far.Stop();
         }
 
         [Fact]
